@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace CalbeRex.Controls
+{
+    public class AdControlView : View
+    {
+        public AdControlView() : base()
+        {
+        }
+    }
+}
