@@ -2,7 +2,7 @@ using Xamarin.Forms;
 
 namespace CalbeRex.Controls
 {
-    public class AdControlView : View
+    public class AdControlView : Xamarin.Forms.View
     {
         public AdControlView() : base()
         {

@@ -2,7 +2,6 @@ using System;
 using System.CodeDom.Compiler;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using CalbeRex.Resource;
 using CalbeRex.Mo_del;
 using Plugin.Connectivity;
 using CalbeRex.Controls;
