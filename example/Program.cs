@@ -1,0 +1,201 @@
+// Does the phone platform's part for CalbeRex.App on a console: boots Xamarin.Forms on the
+// stand-in of the platform's services (stubs/FormsPlatform), shows the page on screen as text and
+// takes typed commands, one a line: tab N, tap N, type TEXT, press, back, quit. While an alert with
+// two buttons is open, the line is the button pressed.
+using System.Collections.Concurrent;
+using System.Text;
+using CalbeRex.Controls;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+
+var queue = new BlockingCollection<Action>();
+var mainThread = new MainThread(queue);
+SynchronizationContext.SetSynchronizationContext(mainThread);
+FormsPlatform.PlatformServices.Init(uri => Console.WriteLine("open " + uri));
+
+var app = new CalbeRex.App();
+Application.Current = app;
+var tabs = (TabbedPage)app.MainPage;
+Follow(tabs);
+foreach (var tab in tabs.Children)
+{
+    Follow(tab);
+}
+
+var running = true;
+var shown = "";
+AlertArguments? alert = null;
+MessagingCenter.Subscribe<Page, AlertArguments>(mainThread, Page.AlertSignalName, (page, args) =>
+{
+    Show();
+    var buttons = new[] { args.Accept, args.Cancel }.Where(button => button != null);
+    Console.WriteLine($"[{args.Title}] {args.Message} ({string.Join(" / ", buttons)})");
+    if (args.Accept == null)
+    {
+        args.SetResult(false);
+    }
+    else
+    {
+        alert = args;
+    }
+});
+
+Appear(tabs);
+while (running)
+{
+    Show();
+    if (queue.Count == 0 && mainThread.Pending == (alert == null ? 0 : 1))
+    {
+        var line = Console.ReadLine() ?? "quit";
+        queue.Add(() => Command(line.Trim()));
+    }
+    try
+    {
+        queue.Take()();
+    }
+    catch (Exception e)
+    {
+        Console.WriteLine("! " + e.Message);
+    }
+}
+
+// The page on screen: the current page of the current tab's navigation stack.
+Page Screen(Page page) =>
+    page is NavigationPage navigation ? Screen(navigation.CurrentPage)
+    : page is TabbedPage tabbed ? Screen(tabbed.CurrentPage)
+    : page;
+
+// A page that comes on screen is enabled on the platform (its alerts then show) and gets Appearing;
+// the one that leaves it gets Disappearing, so that a page that appears again reloads.
+void Appear(Page page)
+{
+    Screen(page).IsPlatformEnabled = true;
+    page.SendAppearing();
+}
+
+void Follow(Page container)
+{
+    container.PropertyChanging += (sender, e) =>
+    {
+        if (e.PropertyName == "CurrentPage")
+        {
+            Current(container).SendDisappearing();
+        }
+    };
+    container.PropertyChanged += (sender, e) =>
+    {
+        if (e.PropertyName == "CurrentPage")
+        {
+            Appear(Current(container));
+        }
+    };
+}
+
+Page Current(Page container) => container is NavigationPage navigation ? navigation.CurrentPage : ((TabbedPage)container).CurrentPage;
+
+void Command(string line)
+{
+    if (alert != null)
+    {
+        var answered = alert;
+        alert = null;
+        answered.SetResult(line == answered.Accept);
+        return;
+    }
+    var page = Screen(tabs);
+    var words = line.Split(' ', 2);
+    var text = words.Length > 1 ? words[1] : "";
+    switch (words[0])
+    {
+        case "tab":
+            tabs.CurrentPage = tabs.Children[int.Parse(text) - 1];
+            break;
+        case "tap":
+            var list = Find<ListView>(page);
+            var row = int.Parse(text) - 1;
+            list.NotifyRowTapped(row, Rows(list)[row]);
+            break;
+        case "type":
+            var entry = Find<Entry>(page);
+            entry.Text = text.Length > entry.MaxLength ? text.Substring(0, entry.MaxLength) : text;
+            break;
+        case "press":
+            ((IButtonController)Find<Button>(page)).SendClicked();
+            break;
+        case "back":
+            page.Navigation.PopAsync();
+            break;
+        case "quit":
+            running = false;
+            break;
+        default:
+            Console.WriteLine("commands: tab N, tap N, type TEXT, press, back, quit");
+            break;
+    }
+}
+
+ITemplatedItemsList<Cell> Rows(ListView list) => ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+
+IEnumerable<Element> Visible(Element element) =>
+    element is VisualElement visual && !visual.IsVisible ? Enumerable.Empty<Element>()
+    : new[] { element }.Concat(((IElementController)element).LogicalChildren.SelectMany(Visible));
+
+T Find<T>(Page page) => Visible(page).OfType<T>().FirstOrDefault() ?? throw new InvalidOperationException("no " + typeof(T).Name + " on screen");
+
+void Show()
+{
+    var page = Screen(tabs);
+    var screen = new StringBuilder($"== {page.Title} ==\n");
+    foreach (var element in Visible(page))
+    {
+        switch (element)
+        {
+            case Label label:
+                screen.AppendLine(label.Text);
+                break;
+            case Entry entry:
+                screen.AppendLine($"Entry: {entry.Text ?? entry.Placeholder}");
+                break;
+            case Button button:
+                screen.AppendLine($"<{button.Text}>");
+                break;
+            case ActivityIndicator:
+                screen.AppendLine("loading...");
+                break;
+            case AdControlView:
+                screen.AppendLine("[ad]");
+                break;
+            case ListView list:
+                var rows = Rows(list);
+                for (var row = 0; row < rows.Count; row++)
+                {
+                    var labels = Visible(((ViewCell)rows[row]).View).OfType<Label>().Select(label => label.Text);
+                    screen.AppendLine($"{row + 1}. {string.Join(" | ", labels)}");
+                }
+                break;
+        }
+    }
+    if (screen.ToString() != shown)
+    {
+        Console.Write(shown = screen.ToString());
+    }
+}
+
+// The phone's main thread: async continuations and typed commands run one at a time from one
+// queue, and Pending counts the app's async handlers that have not finished.
+class MainThread : SynchronizationContext
+{
+    readonly BlockingCollection<Action> queue;
+    public int Pending;
+
+    public MainThread(BlockingCollection<Action> queue)
+    {
+        this.queue = queue;
+    }
+
+    public override void Post(SendOrPostCallback callback, object? state) => queue.Add(() => callback(state));
+
+    public override void OperationStarted() => Interlocked.Increment(ref Pending);
+
+    public override void OperationCompleted() => Interlocked.Decrement(ref Pending);
+}
