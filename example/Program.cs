@@ -2,25 +2,15 @@
 // stand-in of the platform's services (stubs/FormsPlatform), shows the page on screen as text and
 // takes typed commands, one a line: tab N, tap N, type TEXT, press, back, quit. While an alert with
 // two buttons is open, the line is the button pressed.
-using System.Collections.Concurrent;
 using System.Text;
 using CalbeRex.Controls;
+using FormsPlatform;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 
-var queue = new BlockingCollection<Action>();
-var mainThread = new MainThread(queue);
+var mainThread = new MainThread();
 SynchronizationContext.SetSynchronizationContext(mainThread);
-FormsPlatform.PlatformServices.Init(uri => Console.WriteLine("open " + uri));
-
-var app = new CalbeRex.App();
-Application.Current = app;
-var tabs = (TabbedPage)app.MainPage;
-Follow(tabs);
-foreach (var tab in tabs.Children)
-{
-    Follow(tab);
-}
+PlatformServices.Init(uri => Console.WriteLine("open " + uri));
 
 var running = true;
 var shown = "";
@@ -40,58 +30,26 @@ MessagingCenter.Subscribe<Page, AlertArguments>(mainThread, Page.AlertSignalName
     }
 });
 
-Appear(tabs);
+Host.Load(new CalbeRex.App());
+var tabs = (TabbedPage)Application.Current.MainPage;
 while (running)
 {
     Show();
-    if (queue.Count == 0 && mainThread.Pending == (alert == null ? 0 : 1))
+    // The next line is read once the app waits for nothing but the user.
+    if (mainThread.IsIdle && mainThread.Pending == (alert == null ? 0 : 1))
     {
         var line = Console.ReadLine() ?? "quit";
-        queue.Add(() => Command(line.Trim()));
+        mainThread.Post(state => Command(line.Trim()), null);
     }
     try
     {
-        queue.Take()();
+        mainThread.RunNext(Timeout.Infinite);
     }
     catch (Exception e)
     {
         Console.WriteLine("! " + e.Message);
     }
 }
-
-// The page on screen: the current page of the current tab's navigation stack.
-Page Screen(Page page) =>
-    page is NavigationPage navigation ? Screen(navigation.CurrentPage)
-    : page is TabbedPage tabbed ? Screen(tabbed.CurrentPage)
-    : page;
-
-// A page that comes on screen is enabled on the platform (its alerts then show) and gets Appearing;
-// the one that leaves it gets Disappearing, so that a page that appears again reloads.
-void Appear(Page page)
-{
-    Screen(page).IsPlatformEnabled = true;
-    page.SendAppearing();
-}
-
-void Follow(Page container)
-{
-    container.PropertyChanging += (sender, e) =>
-    {
-        if (e.PropertyName == "CurrentPage")
-        {
-            Current(container).SendDisappearing();
-        }
-    };
-    container.PropertyChanged += (sender, e) =>
-    {
-        if (e.PropertyName == "CurrentPage")
-        {
-            Appear(Current(container));
-        }
-    };
-}
-
-Page Current(Page container) => container is NavigationPage navigation ? navigation.CurrentPage : ((TabbedPage)container).CurrentPage;
 
 void Command(string line)
 {
@@ -102,7 +60,7 @@ void Command(string line)
         answered.SetResult(line == answered.Accept);
         return;
     }
-    var page = Screen(tabs);
+    var page = Host.Screen;
     var words = line.Split(' ', 2);
     var text = words.Length > 1 ? words[1] : "";
     switch (words[0])
@@ -144,7 +102,7 @@ T Find<T>(Page page) => Visible(page).OfType<T>().FirstOrDefault() ?? throw new 
 
 void Show()
 {
-    var page = Screen(tabs);
+    var page = Host.Screen;
     var screen = new StringBuilder($"== {page.Title} ==\n");
     foreach (var element in Visible(page))
     {
@@ -179,23 +137,4 @@ void Show()
     {
         Console.Write(shown = screen.ToString());
     }
-}
-
-// The phone's main thread: async continuations and typed commands run one at a time from one
-// queue, and Pending counts the app's async handlers that have not finished.
-class MainThread : SynchronizationContext
-{
-    readonly BlockingCollection<Action> queue;
-    public int Pending;
-
-    public MainThread(BlockingCollection<Action> queue)
-    {
-        this.queue = queue;
-    }
-
-    public override void Post(SendOrPostCallback callback, object? state) => queue.Add(() => callback(state));
-
-    public override void OperationStarted() => Interlocked.Increment(ref Pending);
-
-    public override void OperationCompleted() => Interlocked.Decrement(ref Pending);
 }
