@@ -22,16 +22,14 @@ namespace FormsPlatform
 
         public override void OperationCompleted() => Interlocked.Decrement(ref pending);
 
-        // Runs the next queued action, waiting for one at most the given time; false when none came.
-        public bool RunNext(int millisecondsTimeout)
+        // Runs the next queued action, if one comes within the given time.
+        public void RunNext(int millisecondsTimeout)
         {
             Action action;
-            if (!queue.TryTake(out action, millisecondsTimeout))
+            if (queue.TryTake(out action, millisecondsTimeout))
             {
-                return false;
+                action();
             }
-            action();
-            return true;
         }
     }
 }
