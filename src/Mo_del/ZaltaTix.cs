@@ -144,7 +144,7 @@ namespace CalbeRex.Mo_del
         {
             try
             {
-                var client = new RestClient("http://exam-portal.example/List/verifyThroughApp/" + cnic + "-" + testId);
+                var client = new RestClient("http://exam-portal.example/List/verifyThroughApp/" + Uri.EscapeDataString(cnic + "-" + testId));
                 var request = new RestRequest
                 {
                     Method = Method.GET,
