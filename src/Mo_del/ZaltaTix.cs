@@ -30,9 +30,9 @@ namespace CalbeRex.Mo_del
                 
                 return values;
             }
-            catch (Exception hg)
+            catch (Exception ex)
             {
-                throw hg.InnerException ?? hg;
+                throw ex.InnerException ?? ex;
             }
         }
         internal async Task<List<ZaltaTix>> getResultList()
@@ -51,9 +51,9 @@ namespace CalbeRex.Mo_del
 
                 return values;
             }
-            catch (Exception hg)
+            catch (Exception ex)
             {
-                throw hg.InnerException ?? hg;
+                throw ex.InnerException ?? ex;
             }
         }
         internal async Task<List<ZaltaTix>> getNewsList()
@@ -72,9 +72,9 @@ namespace CalbeRex.Mo_del
 
                 return values;
             }
-            catch (Exception hg)
+            catch (Exception ex)
             {
-                throw hg.InnerException ?? hg;
+                throw ex.InnerException ?? ex;
             }
         }
         internal async Task<List<ZaltaTix>> getProjectDetails(int id)
@@ -93,9 +93,9 @@ namespace CalbeRex.Mo_del
               
                 return values;
             }
-            catch (Exception hg)
+            catch (Exception ex)
             {
-                throw hg.InnerException ?? hg;
+                throw ex.InnerException ?? ex;
             }
         }
         internal async Task<List<ZaltaTix>> getResultDetails(int id)
@@ -114,9 +114,9 @@ namespace CalbeRex.Mo_del
 
                 return values;
             }
-            catch (Exception hg)
+            catch (Exception ex)
             {
-                throw hg.InnerException ?? hg;
+                throw ex.InnerException ?? ex;
             }
         }
         internal async Task<List<ZaltaTix>> getStatusList()
@@ -135,9 +135,9 @@ namespace CalbeRex.Mo_del
                
                 return values;
             }
-            catch (Exception hg)
+            catch (Exception ex)
             {
-                throw hg.InnerException ?? hg;
+                throw ex.InnerException ?? ex;
             }
         }
         internal async Task<List<statusFields>> CheckStatus(string cnic, string testId)
@@ -169,9 +169,9 @@ namespace CalbeRex.Mo_del
                     return new List<statusFields>() { fields };
                 }
             }
-            catch (Exception ga)
+            catch (Exception ex)
             {
-                throw ga.InnerException ?? ga;
+                throw ex.InnerException ?? ex;
             }
         }
        
