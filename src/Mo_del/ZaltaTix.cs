@@ -26,9 +26,7 @@ namespace CalbeRex.Mo_del
                 };
                 request.AddHeader("content-type", "application/json");
                 IRestResponse response = await client.ExecuteTaskAsync(request);
-                List<ZaltaTix> values = JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
-                
-                return values;
+                return JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
             }
             catch (Exception ex)
             {
@@ -47,9 +45,7 @@ namespace CalbeRex.Mo_del
                 };
                 request.AddHeader("content-type", "application/json");
                 IRestResponse response = await client.ExecuteTaskAsync(request);
-                List<ZaltaTix> values = JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
-
-                return values;
+                return JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
             }
             catch (Exception ex)
             {
@@ -68,9 +64,7 @@ namespace CalbeRex.Mo_del
                 };
                 request.AddHeader("content-type", "application/json");
                 IRestResponse response = await client.ExecuteTaskAsync(request);
-                List<ZaltaTix> values = JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
-
-                return values;
+                return JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
             }
             catch (Exception ex)
             {
@@ -89,9 +83,7 @@ namespace CalbeRex.Mo_del
                 };
                 request.AddHeader("content-type", "application/json");
                 IRestResponse response = await client.ExecuteTaskAsync(request);
-                List<ZaltaTix> values = JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
-              
-                return values;
+                return JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
             }
             catch (Exception ex)
             {
@@ -110,9 +102,7 @@ namespace CalbeRex.Mo_del
                 };
                 request.AddHeader("content-type", "application/json");
                 IRestResponse response = await client.ExecuteTaskAsync(request);
-                List<ZaltaTix> values = JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
-
-                return values;
+                return JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
             }
             catch (Exception ex)
             {
@@ -131,9 +121,7 @@ namespace CalbeRex.Mo_del
                 };
                 request.AddHeader("content-type", "application/json");
                 IRestResponse response = await client.ExecuteTaskAsync(request);
-                List<ZaltaTix> values = JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
-               
-                return values;
+                return JsonConvert.DeserializeObject<List<ZaltaTix>>(response.Content);
             }
             catch (Exception ex)
             {
@@ -156,8 +144,7 @@ namespace CalbeRex.Mo_del
                 var st = json.status;
                 if (st == "ok")
                 {
-                    var result = json.record[0];
-                    result.Message = st;
+                    json.record[0].Message = st;
                     return json.record;
                 }
                 else
