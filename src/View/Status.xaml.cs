@@ -30,21 +30,21 @@ namespace CalbeRex.View
                 progress.IsEnabled = true;
                 progress.IsRunning = true;
                 ZaltaTix MIROLIXData = new ZaltaTix();
-                // An empty result list makes PTSD[0] throw, which lands in the catch and shows the
+                // An empty result list makes records[0] throw, which lands in the catch and shows the
                 // generic retry alert instead of a server message.
-                List<statusFields> PTSD = await MIROLIXData.CheckStatus(cnic.Text, TestId);
+                List<statusFields> records = await MIROLIXData.CheckStatus(cnic.Text, TestId);
                 // Only the exact text "ok" opens the result page; any other first message is shown
                 // to the user as the error.
-                if (PTSD[0].Message == "ok")
+                if (records[0].Message == "ok")
                 {
                     progress.IsVisible = false;
-                    await Navigation.PushAsync(new StatusResult(PTSD));
+                    await Navigation.PushAsync(new StatusResult(records));
 
                 }
                 else
                 {
                     progress.IsVisible = false;
-                    await DisplayAlert("Error", PTSD[0].Message, "OK");
+                    await DisplayAlert("Error", records[0].Message, "OK");
                 }
             }
 
