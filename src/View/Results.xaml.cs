@@ -25,8 +25,8 @@ namespace CalbeRex.View
 				if (CheckConnectivity() == true)
 				{
 					progress.IsVisible = true;
-					ZaltaTix projects = new ZaltaTix();
-					List<ZaltaTix> list = await projects.getResultList();
+					ZaltaTix results = new ZaltaTix();
+					List<ZaltaTix> list = await results.getResultList();
 					// An empty result leaves the spinner showing above the empty list.
 					if (list.Count > 0)
 					{
@@ -72,8 +72,8 @@ namespace CalbeRex.View
 		{
 			try
 			{
-				var success = e.Item as ZaltaTix;
-				await Navigation.PushAsync(new ResultDetails(success.ID));
+				var result = e.Item as ZaltaTix;
+				await Navigation.PushAsync(new ResultDetails(result.ID));
 			}
 			catch (Exception)
 			{
