@@ -22,13 +22,13 @@ namespace CalbeRex.View
             {
                 progress.IsVisible = true;
                 ZaltaTix projectDetails = new ZaltaTix();
-                var resultDetails = await projectDetails.getProjectDetails(this.ID);
-                if (resultDetails.Count > 0)
+                var list = await projectDetails.getProjectDetails(this.ID);
+                if (list.Count > 0)
                 {
                     progress.IsVisible = false;
                 }
 
-                resultDetailsView.ItemsSource = resultDetails;
+                projectDetailsView.ItemsSource = list;
             }
             catch (Exception)
             {

@@ -30,7 +30,7 @@ namespace CalbeRex.View
                     progress.IsVisible = false;
                 }
 
-                projectDetailsView.ItemsSource = list;
+                resultDetailsView.ItemsSource = list;
             }
             catch (Exception)
             {
