@@ -1,5 +1,4 @@
 using System;
-using System.CodeDom.Compiler;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using CalbeRex.Mo_del;
